@@ -137,7 +137,7 @@ namespace EaInstaller
             foreach (string dir in dirs)
             {
                 // Takes the last path segment, e.g. "C:\T\MQL4" gives "MQL4".
-                string fileOrFolder = dir.Substring(dir.LastIndexOf("\\") + 1);
+                string fileOrFolder = Path.GetFileName(dir);
                 if (fileOrFolder.ToLower() == "experts" || fileOrFolder.ToLower() == "mql4")
                 {
                     return true;
@@ -155,7 +155,7 @@ namespace EaInstaller
             string[] dirs = Directory.GetDirectories(destFolder);
             foreach (string dir in dirs)
             {
-                string fileOrFolder = dir.Substring(dir.LastIndexOf("\\") + 1);
+                string fileOrFolder = Path.GetFileName(dir);
                 if (fileOrFolder.ToLower() == "mql4")
                 {
                     return true;
@@ -351,7 +351,7 @@ namespace EaInstaller
             foreach (string file in roamingFiles)
             {
                 // Takes the file name up to its first dot, e.g. "origin.txt" gives "origin".
-                string roamingFolder = file.Substring(file.LastIndexOf('\\') + 1).Split('.')[0];
+                string roamingFolder = Path.GetFileName(file).Split('.')[0];
                 if (roamingFolder.ToLower() == "origin")
                 {
                     string line;
@@ -397,7 +397,7 @@ namespace EaInstaller
                             foreach (string file in roamingFiles)
                             {
                               
-                                string fileName = file.Substring(file.LastIndexOf('\\') + 1).Split('.')[0];
+                                string fileName = Path.GetFileName(file).Split('.')[0];
                                 if (fileName.ToLower() == "origin")
                                 {
                                     string line;
@@ -505,7 +505,7 @@ namespace EaInstaller
             string res = "";
             foreach (string file in roamingFiles)
             {
-                string roamingFolder = file.Substring(file.LastIndexOf('\\') + 1).Split('.')[0];
+                string roamingFolder = Path.GetFileName(file).Split('.')[0];
                 if (roamingFolder.ToLower() == "origin")
                 {
                     string line;
