@@ -101,7 +101,10 @@ namespace EaInstaller
                                 // naming the uninstaller counts.
                                 if (value.ToLower().Contains("uninstall.exe"))
                                 {
-                                    string divValue = value.Substring(0,value.LastIndexOf( "\\"));
+                                    // The path may be quoted and followed by arguments, so the
+                                    // folder ends at the last '\' before "uninstall.exe".
+                                    value = value.TrimStart('"');
+                                    string divValue = value.Substring(0,value.LastIndexOf( "\\", value.ToLower().IndexOf("uninstall.exe")));
                                     if (validMtFolder(divValue))
                                     {
                                         if (!list.ContainsKey(divValue))

@@ -151,15 +151,17 @@ namespace EaInstaller.Tests
             string machine = Folder("LmTerm", @"\experts");
             string wow = Folder("WowTerm", @"\MQL4");
             string none = Folder("NoTerm", @"\Data");
+            string quoted = Folder("QuotedTerm", @"\MQL4");
             Register(Registry.CurrentUser, Uninstall, "User", user + @"\uninstall.exe");
             Register(Registry.LocalMachine, Uninstall, "Machine", machine + @"\Uninstall.exe");
             Register(Registry.LocalMachine, Uninstall, "None", none + @"\uninstall.exe");
             Register(Registry.LocalMachine, Wow, "Wow", wow + @"\uninstall.exe");
             Register(Registry.LocalMachine, Wow, "Again", user + @"\uninstall.exe");
+            Register(Registry.LocalMachine, Wow, "Quoted", "\"" + quoted + @"\uninstall.exe"" /S");
             Roaming("A1", root + @"\RoamTerm");
             Roaming("B2", machine);
 
-            Assert.Equal(new[] { user, machine, wow, root + @"\RoamTerm" }, Items(Open(), "mt4ListBox"));
+            Assert.Equal(new[] { user, machine, wow, quoted, root + @"\RoamTerm" }, Items(Open(), "mt4ListBox"));
         }
 
         [Fact]
