@@ -115,11 +115,13 @@ namespace EaInstaller
                                     }
                                 }
                             }
+                            key.Close();
                         }
                         catch (Exception)
                         {
                         }
                     }
+                    regKey.Close();
                 }
             }
 
