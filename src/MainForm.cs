@@ -54,7 +54,7 @@ namespace EaInstaller
 
         private void MainForm_Load(object sender, EventArgs e)
         {
-            string ret = this.Getinstalledsoftware();
+            this.Getinstalledsoftware();
         }
 
         string Getinstalledsoftware()
@@ -63,19 +63,14 @@ namespace EaInstaller
             // compared case-sensitively, so two spellings of one path that differ only in case are
             // both listed.
             Dictionary<string, object> list = new Dictionary<string, object>();
-            List<RegisteryPath> regPathList = new List<RegisteryPath> { };
-            RegisteryPath temp = new RegisteryPath(Microsoft.Win32.Registry.CurrentUser,
-                                    @"SOFTWARE\Microsoft\Windows\CurrentVersion\Uninstall");
-
-            RegisteryPath temp2 = new RegisteryPath(Microsoft.Win32.Registry.LocalMachine,
-                                     @"SOFTWARE\Microsoft\Windows\CurrentVersion\Uninstall");
-
-            RegisteryPath temp3 = new RegisteryPath(Microsoft.Win32.Registry.LocalMachine,
-                                    @"SOFTWARE\Wow6432Node\Microsoft\Windows\CurrentVersion\Uninstall");
-
-            regPathList.Add(temp);
-            regPathList.Add(temp2);
-            regPathList.Add(temp3);
+            List<RegisteryPath> regPathList = new List<RegisteryPath> {
+                new RegisteryPath(Microsoft.Win32.Registry.CurrentUser,
+                                    @"SOFTWARE\Microsoft\Windows\CurrentVersion\Uninstall"),
+                new RegisteryPath(Microsoft.Win32.Registry.LocalMachine,
+                                     @"SOFTWARE\Microsoft\Windows\CurrentVersion\Uninstall"),
+                new RegisteryPath(Microsoft.Win32.Registry.LocalMachine,
+                                    @"SOFTWARE\Wow6432Node\Microsoft\Windows\CurrentVersion\Uninstall")
+            };
             // Scans the per-user key, the machine key and the 32-bit view of the machine key. A
             // hive that lacks the subkey returns null and is skipped.
             foreach (RegisteryPath path in regPathList)
