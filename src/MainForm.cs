@@ -14,18 +14,18 @@ namespace EaInstaller
         /// </summary>
         private class RegisteryPath
         {
-            private Microsoft.Win32.RegistryKey type;
+            private Microsoft.Win32.RegistryKey hive;
             private string path;
 
-            public RegisteryPath(Microsoft.Win32.RegistryKey type, string path)
+            public RegisteryPath(Microsoft.Win32.RegistryKey hive, string path)
             {
-                this.type = type;
+                this.hive = hive;
                 this.path = path;
             }
 
-            public Microsoft.Win32.RegistryKey getType()
+            public Microsoft.Win32.RegistryKey getHive()
             {
-                return this.type;
+                return this.hive;
             }
 
             public string getPath()
@@ -75,7 +75,7 @@ namespace EaInstaller
             // hive that lacks the subkey returns null and is skipped.
             foreach (RegisteryPath path in regPathList)
             {
-                Microsoft.Win32.RegistryKey regKey = path.getType().OpenSubKey(
+                Microsoft.Win32.RegistryKey regKey = path.getHive().OpenSubKey(
                               path.getPath());
                 if (regKey != null)
                 {
@@ -99,13 +99,13 @@ namespace EaInstaller
                                     // The path may be quoted and followed by arguments, so the
                                     // folder ends at the last '\' before "uninstall.exe".
                                     value = value.TrimStart('"');
-                                    string divValue = value.Substring(0,value.LastIndexOf( "\\", value.ToLower().IndexOf("uninstall.exe")));
-                                    if (validMtFolder(divValue))
+                                    string installFolder = value.Substring(0,value.LastIndexOf( "\\", value.ToLower().IndexOf("uninstall.exe")));
+                                    if (validMtFolder(installFolder))
                                     {
-                                        if (!list.ContainsKey(divValue))
+                                        if (!list.ContainsKey(installFolder))
                                         {
-                                            list.Add(divValue, null);
-                                            mt4ListBox.Items.Add(divValue);
+                                            list.Add(installFolder, null);
+                                            mt4ListBox.Items.Add(installFolder);
                                         }
                                     }
                                 }
@@ -137,8 +137,8 @@ namespace EaInstaller
             foreach (string dir in dirs)
             {
                 // Takes the last path segment, e.g. "C:\T\MQL4" gives "MQL4".
-                string fileOrFolder = Path.GetFileName(dir);
-                if (fileOrFolder.ToLower() == "experts" || fileOrFolder.ToLower() == "mql4")
+                string folderName = Path.GetFileName(dir);
+                if (folderName.ToLower() == "experts" || folderName.ToLower() == "mql4")
                 {
                     return true;
                 }
@@ -155,8 +155,8 @@ namespace EaInstaller
             string[] dirs = Directory.GetDirectories(destFolder);
             foreach (string dir in dirs)
             {
-                string fileOrFolder = Path.GetFileName(dir);
-                if (fileOrFolder.ToLower() == "mql4")
+                string folderName = Path.GetFileName(dir);
+                if (folderName.ToLower() == "mql4")
                 {
                     return true;
                 }
@@ -275,13 +275,13 @@ namespace EaInstaller
 
         void copyToRoamingMetaQuotes(string destFolder)
         {
-            string destDrive = GetUsersFolderPath();
-            if (!String.IsNullOrEmpty(destDrive))
+            string usersFolder = GetUsersFolderPath();
+            if (!String.IsNullOrEmpty(usersFolder))
             {
                 // Keeps the leading backslash, e.g. "C:\T" gives "\T". This lets it be appended
                 // directly to the roaming path.
                 string appFolder = destFolder.Substring(destFolder.LastIndexOf("\\"));
-                string[] users = getUsersPath(destDrive);
+                string[] users = getUsersPath(usersFolder);
                 foreach (string user in users)
                 {
                     try
@@ -305,10 +305,10 @@ namespace EaInstaller
         }
 
         void copyToRoamingMetaQuotesOld(string destFolder) {
-            string destDrive = GetUsersFolderPath();
-            if (!String.IsNullOrEmpty(destDrive))
+            string usersFolder = GetUsersFolderPath();
+            if (!String.IsNullOrEmpty(usersFolder))
             {
-                string[] users = getUsersPath(destDrive);
+                string[] users = getUsersPath(usersFolder);
                 foreach (string user in users)
                 {
                     try
@@ -351,8 +351,8 @@ namespace EaInstaller
             foreach (string file in roamingFiles)
             {
                 // Takes the file name up to its first dot, e.g. "origin.txt" gives "origin".
-                string roamingFolder = Path.GetFileName(file).Split('.')[0];
-                if (roamingFolder.ToLower() == "origin")
+                string fileName = Path.GetFileName(file).Split('.')[0];
+                if (fileName.ToLower() == "origin")
                 {
                     string line;
                     string res = "";
@@ -375,10 +375,10 @@ namespace EaInstaller
 
         void getRoamingTerminal(Dictionary<string, object> terminals)
         {
-            string destDrive = GetUsersFolderPath();
-            if (!String.IsNullOrEmpty(destDrive))
+            string usersFolder = GetUsersFolderPath();
+            if (!String.IsNullOrEmpty(usersFolder))
             {
-                string[] users = getUsersPath(destDrive);
+                string[] users = getUsersPath(usersFolder);
                 foreach (string user in users)
                 {
                     try
@@ -505,8 +505,8 @@ namespace EaInstaller
             string res = "";
             foreach (string file in roamingFiles)
             {
-                string roamingFolder = Path.GetFileName(file).Split('.')[0];
-                if (roamingFolder.ToLower() == "origin")
+                string fileName = Path.GetFileName(file).Split('.')[0];
+                if (fileName.ToLower() == "origin")
                 {
                     string line;
 
