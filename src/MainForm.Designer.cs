@@ -114,7 +114,7 @@ namespace EaInstaller
             this.selectCheckBox.TabIndex = 5;
             this.selectCheckBox.Text = "Select all";
             this.selectCheckBox.UseVisualStyleBackColor = true;
-            this.selectCheckBox.CheckedChanged += new System.EventHandler(this.checkBox1_CheckedChanged);
+            this.selectCheckBox.CheckedChanged += new System.EventHandler(this.selectCheckBox_CheckedChanged);
             // 
             // installationComplete
             // 
@@ -126,7 +126,7 @@ namespace EaInstaller
             this.installationComplete.TabIndex = 6;
             this.installationComplete.Text = "Installation complete.";
             this.installationComplete.Visible = false;
-            this.installationComplete.Click += new System.EventHandler(this.label2_Click);
+            this.installationComplete.Click += new System.EventHandler(this.installationComplete_Click);
             // 
             // installationCompleteText
             // 
@@ -139,7 +139,7 @@ namespace EaInstaller
             this.installationCompleteText.Text = "If your MetaTrader 4 platform(s) were opened during installation, please restart i" +
     "t.";
             this.installationCompleteText.Visible = false;
-            this.installationCompleteText.Click += new System.EventHandler(this.label3_Click);
+            this.installationCompleteText.Click += new System.EventHandler(this.installationCompleteText_Click);
             // 
             // notInstalledText
             // 
@@ -152,7 +152,7 @@ namespace EaInstaller
             this.notInstalledText.TabIndex = 7;
             this.notInstalledText.Text = "The following terminals can not be accessed: ";
             this.notInstalledText.Visible = false;
-            this.notInstalledText.Click += new System.EventHandler(this.label3_Click);
+            this.notInstalledText.Click += new System.EventHandler(this.installationCompleteText_Click);
             // 
             // notInstalledListBox
             // 
@@ -176,7 +176,7 @@ namespace EaInstaller
             this.notInstalledTextReasonses.Text = "*Please make sure the terminals are closed and you have access to\n the terminal" +
     " folder";
             this.notInstalledTextReasonses.Visible = false;
-            this.notInstalledTextReasonses.Click += new System.EventHandler(this.label3_Click);
+            this.notInstalledTextReasonses.Click += new System.EventHandler(this.installationCompleteText_Click);
             // 
             // MainForm
             // 

@@ -456,7 +456,7 @@ namespace EaInstaller
             }
         }
 
-        private void checkBox1_CheckedChanged(object sender, EventArgs e)
+        private void selectCheckBox_CheckedChanged(object sender, EventArgs e)
         {
             for (int i = 0; i < mt4ListBox.Items.Count; i++)
             {
@@ -464,11 +464,11 @@ namespace EaInstaller
             }
         }
 
-        private void label2_Click(object sender, EventArgs e)
+        private void installationComplete_Click(object sender, EventArgs e)
         {
         }
 
-        private void label3_Click(object sender, EventArgs e)
+        private void installationCompleteText_Click(object sender, EventArgs e)
         {
         }
 
