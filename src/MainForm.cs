@@ -199,7 +199,6 @@ namespace EaInstaller
                 findMtButton.Visible = false;
                 exitButton.Text = "Finish";
                 selectCheckBox.Visible = false;
-                findMtButton.Visible = false;
                 installationComplete.Visible = true;
 
                 if (notInstalledTerminals.Count > 0)
