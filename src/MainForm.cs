@@ -235,12 +235,11 @@ namespace EaInstaller
         {
             string libFolder = @"\experts\libraries\";
             string expFolder = @"\experts\";
-            string terminalName;
             try
             {
                 // Resolved inside the try, so an unreadable folder is not recorded as installed
                 // and its caller lists it as failed.
-                terminalName = getTerminalRealName(folder);
+                string terminalName = getTerminalRealName(folder);
                 // Runs before the writes so the newer layout overrides the default subfolder
                 // names.
                 if (isNewMt(folder))
